@@ -152,7 +152,7 @@ public class HomeManager : MonoBehaviour
         StageList.Add(new Stage{Nr=2,Name="china"});
         StageList.Add(new Stage{Nr=3,Name="indo"});
         StageList.Add(new Stage{Nr=4,Name="pluto"});
-        StageList.Add(new Stage{Nr=4,Name="usa"});
+        StageList.Add(new Stage{Nr=5,Name="usa"});
     }
 
     public void ShowCharecterSelectMenu()
