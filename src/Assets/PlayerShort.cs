@@ -65,16 +65,15 @@ namespace Assets
         public List<CardAnalysis> GetAllCombos()
         {
             var combos = new List<CardAnalysis>();
-            var cardAnalysis = new CardAnalysis();
+            CardAnalysis cardAnalysis;
 
             var myOrdered = Cards.OrderBy<Card, int>((Card x) => x.Rank);//orderby is extrastension to linq
             foreach (var item in myOrdered)
             {
                 if (GetStraight(item).Count() == 5)
                 {
-                    // GetAllCombos creates one CardAnalysis before the loop and adds that same
-                    // object on every hit, so every entry in the list is one instance holding the
-                    // last combo written; a new instance per hit is needed for distinct entries.
+                    // Each hit gets its own CardAnalysis, so every entry keeps its own combo.
+                    cardAnalysis = new CardAnalysis();
                     cardAnalysis.IsComboWithFirstCardExists = true;
                     cardAnalysis.IsComboExists = true;
                     cardAnalysis.ComboCards = GetStraight(item);
@@ -84,6 +83,7 @@ namespace Assets
 
                 if (GetFlash(item).Count() == 5)
                 {
+                    cardAnalysis = new CardAnalysis();
                     cardAnalysis.IsComboWithFirstCardExists = true;
                     cardAnalysis.IsComboExists = true;
                     cardAnalysis.ComboCards = GetFlash(item);
@@ -93,6 +93,7 @@ namespace Assets
 
                 if (GetFullHouse(item).Count() == 5)
                 {
+                    cardAnalysis = new CardAnalysis();
                     cardAnalysis.IsComboWithFirstCardExists = true;
                     cardAnalysis.IsComboExists = true;
                     cardAnalysis.ComboCards = GetFullHouse(item);
@@ -104,6 +105,7 @@ namespace Assets
                 // cards, so the result is the same as == 5.
                 if (GetStraightFlash(item).Count() >= 5)
                 {
+                    cardAnalysis = new CardAnalysis();
                     cardAnalysis.IsComboWithFirstCardExists = true;
                     cardAnalysis.IsComboExists = true;
                     cardAnalysis.ComboCards = GetStraightFlash(item);
@@ -113,6 +115,7 @@ namespace Assets
 
                 if (GetFourOfAKind(item).Count() == 5)
                 {
+                    cardAnalysis = new CardAnalysis();
                     cardAnalysis.IsComboWithFirstCardExists = true;
                     cardAnalysis.IsComboExists = true;
                     cardAnalysis.ComboCards = GetFourOfAKind(item);
