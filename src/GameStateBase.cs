@@ -2314,20 +2314,8 @@ public class GameStateBase : StateMachineBehaviour
         }
 
         // P1CardsPlayed refers to the same list as CardsMarked until CardsMarked is reassigned
-        // after a successful play.
+        // after a successful play. The cards leave the hand only once the play is accepted.
         P1CardsPlayed = CardsMarked;
-
-        if (P1CardsPlayed.Count() == 1)
-        {
-            hm.sm.Game.P1.Cards.Remove(P1CardsPlayed.FirstOrDefault());
-        }
-        else
-        {
-            foreach (var card in P1CardsPlayed)
-            {
-                hm.sm.Game.P1.Cards.Remove(card);
-            }
-        }
 
         if (hm.sm.Game.Round.IsPlayFirstCard)
         {
@@ -2438,6 +2426,7 @@ public class GameStateBase : StateMachineBehaviour
             }
         }
 
+        hm.sm.Game.P1.Cards.RemoveAll(P1CardsPlayed.Contains);
         hm.sm.Game.Round.IsSingleCardPlayed = true;
         hm.sm.Game.Round.IsPlaySingleCard = true;
 
@@ -2516,6 +2505,7 @@ public class GameStateBase : StateMachineBehaviour
             return;
         }
 
+        hm.sm.Game.P1.Cards.RemoveAll(P1CardsPlayed.Contains);
         hm.sm.Game.Round.IsDoubleCardPlayed = true;
         hm.sm.Game.Round.IsPlayDoubleCard = true;
 
@@ -2554,6 +2544,7 @@ public class GameStateBase : StateMachineBehaviour
     /// </summary>
     public void P1PlayedComboCards()
     {
+        hm.sm.Game.P1.Cards.RemoveAll(P1CardsPlayed.Contains);
         hm.sm.Game.Round.IsComboCardPlayed = true;
         hm.sm.Game.Round.IsPlayComboCard = true;
 
