@@ -52,6 +52,11 @@ public class JobTests
     [Fact]
     public void Menus_open_and_close_rules_settings_exit_and_pause()
     {
+        using var start = new Table();
+        start.Enter("ExitButtonClickHandler");
+        Assert.True(start.Active("ExitMenu"));
+        Assert.False(start.Active("StartMenu"));
+
         using var t = new Table();
         t.Enter("ShowLogInMenuFromStartMenuClickHandler", "SubmitButtonClicked", "RulesClickHandler");
         Assert.True(t.Active("Rules"));
