@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Assets;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
