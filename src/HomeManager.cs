@@ -302,6 +302,7 @@ public class HomeManager : MonoBehaviour
 
     public void ExitButtonClickHandler()
     {
+        CurrentPanel = StartMenu;
         StartMenu.SetActive(false);
         ExitMenu.SetActive(true);
         RenderPanel(ExitMenu);

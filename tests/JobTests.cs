@@ -55,6 +55,9 @@ public class JobTests
         start.Enter("ExitButtonClickHandler");
         Assert.True(start.Active("ExitMenu"));
         Assert.False(start.Active("StartMenu"));
+        start.Enter("CloseExitPanelClickHandler");
+        Assert.False(start.Active("ExitMenu"));
+        Assert.True(start.Active("StartMenu"));
 
         using var t = new Table();
         t.Enter("ShowLogInMenuFromStartMenuClickHandler", "SubmitButtonClicked", "RulesClickHandler");
