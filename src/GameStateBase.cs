@@ -704,12 +704,12 @@ public class GameStateBase : StateMachineBehaviour
     }
 
     /// <summary>
-    /// Resets to row 1 with every card shown and all marks cleared.
+    /// Resets to row 1 with each card in its own slot and all marks cleared.
     /// </summary>
     public void ClearButtonClicked()
     {
         hm.sm.Game.Round.CurrentRow = 1;
-        ShowRow1(' ');
+        ShowRow1Fix();
 
         CardsMarked = new List<Card>();
     }

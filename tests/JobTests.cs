@@ -200,6 +200,16 @@ public class JobTests
         t.Enter("MarkAsSelectedClickHandler Row1Card2", "ClearClickHandler");
         Assert.Empty(t.Sm.CardsMarked);
         Assert.Equal(1, t.Sm.Game.Round.CurrentRow);
+
+        // After a play, Clear keeps each card in its slot and the played one empty.
+        using var played = new Table(codingMode: true);
+        played.Enter("MarkAsSelectedClickHandler Row1Card1", "GoClickHandler", "MarkAsSelectedClickHandler Row1Card2",
+            "MarkAsSelectedClickHandler Row1Card3", "ClearClickHandler");
+        Assert.Equal(new[] { "empty card" }.Concat(GameStateBase.DebugModeCards().Skip(1).Take(12).Select(c => c.Name)),
+            played.Shown("Row1Position"));
+        Assert.Equal(played.Sm.normalColor, played.At("Row1Card2").GetComponent<Image>().color);
+        played.Enter("MarkAsSelectedClickHandler Row1Card13", "GoClickHandler");
+        Assert.DoesNotContain(played.Sm.Game.P1.Cards, c => c.Name == "diamond 2");
     }
 
     [Fact]

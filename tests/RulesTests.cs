@@ -73,7 +73,7 @@ public class RulesTests
         game.CPU1.Cards = Table.Cards("heart 5", "spades 5", "heart 7");
         game.CPU2.Cards = Table.Cards("heart 6", "club 8");
         game.CPU3.Cards = Table.Cards("heart 10", "club J");
-        pairs.Do("ClearClickHandler");
+        pairs.Sm.ShowRow1();
         Mark(pairs, 1, 2);
         pairs.Enter("GoClickHandler");
         Assert.Equal(new[] { "heart 5", "spades 5" }, pairs.Shown("B2"));
