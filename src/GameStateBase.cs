@@ -2378,7 +2378,6 @@ public class GameStateBase : StateMachineBehaviour
             }
             else if (hm.sm.Game.Round.IsTurnWinnerDetected && hm.sm.Game.Round.TurnWinner.UserName == hm.sm.Game.P1.UserName)
             {
-                hm.sm.Game.Round.IsTurnWinnerDetected = false;
                 if (CardsMarked != null && CardsMarked.Count() == 1 &&
                     CardsMarked.FirstOrDefault().Rank >= 1)
                 {
@@ -2397,14 +2396,25 @@ public class GameStateBase : StateMachineBehaviour
                     hm.ShowPopUpMessage("Please play 1 or 2 or 5 cards.");
                     return;
                 }
+
+                // An accepted lead drops the marks. It clears the winner marker, as CPUPlayed does,
+                // before ContinueState is entered, so the rest of the trick is held to the play mode.
+                if (!CardsMarked.Any())
+                {
+                    hm.sm.Game.Round.IsTurnWinnerDetected = false;
+                    hm.sm.Game.Round.TurnWinner = new PlayerShort()
+                    {
+                        Cards = new List<Card>()
+                    };
+                }
             }
         }
 
     }
 
     /// <summary>
-    /// The higher-card check is skipped when P1 won the last trick. Because ranks are unique, "not
-    /// lower" means strictly higher.
+    /// The higher-card check is skipped for P1's lead after winning a trick. Because ranks are
+    /// unique, "not lower" means strictly higher.
     /// </summary>
     public void P1PlayedSingleCard()
     {
@@ -2489,10 +2499,11 @@ public class GameStateBase : StateMachineBehaviour
             return;
         }
 
-        // Every card of the new pair must reach the highest Rank of the last pair. For example,
-        // after 6s ranked 13 and 15, a pair of 7s (17, 18) passes, but 6 club (14) with anything
-        // fails.
-        if (hm.sm.Game.Round.LastCards != null && hm.sm.Game.Round.LastCards.Count() == 2 &&
+        // Every card of the new pair must reach the highest Rank of the last pair, unless the pair
+        // leads a trick P1 won. For example, after 6s ranked 13 and 15, a pair of 7s (17, 18)
+        // passes, but 6 club (14) with anything fails.
+        if (!hm.sm.Game.Round.IsTurnWinnerDetected &&
+            hm.sm.Game.Round.LastCards != null && hm.sm.Game.Round.LastCards.Count() == 2 &&
             P1CardsPlayed.Count() == 2 &&
             P1CardsPlayed.Any(y => y.Rank <
                                    hm.sm.Game.Round.LastCards.OrderBy(

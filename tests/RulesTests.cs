@@ -83,6 +83,48 @@ public class RulesTests
         Assert.Equal(new[] { "diamond 4", "club 4", "heart 9" }, game.P1.Cards.Select(c => c.Name));
     }
 
+    /// <summary>No CPU holds a pair, so the player wins the trick of the 3s and then that of the Ks.</summary>
+    static Table TwoTricksWon()
+    {
+        var t = new Table(codingMode: true);
+        var game = t.Sm.Game;
+        game.P1.Cards = Table.Cards("diamond 3", "club 3", "diamond 5", "club 5", "heart K", "spades K", "diamond 7");
+        game.CPU1.Cards = Table.Cards("heart 4", "spades 6", "diamond 9", "club J");
+        game.CPU2.Cards = Table.Cards("club 4", "heart 6", "club 9", "diamond J");
+        game.CPU3.Cards = Table.Cards("spades 4", "diamond 6", "heart 9", "heart J");
+        t.Sm.ShowRow1();
+        Mark(t, 1, 2);
+        t.Enter("GoClickHandler");
+        Mark(t, 5, 6);
+        t.Enter("GoClickHandler");
+        return t;
+    }
+
+    [Fact]
+    public void The_trick_winner_leads_freely_until_the_lead_is_accepted_then_is_held_to_it()
+    {
+        using var pairs = TwoTricksWon();
+        Mark(pairs, 3, 4);
+        pairs.Enter("GoClickHandler");
+        Assert.Equal(new[] { "diamond 7" }, pairs.Sm.Game.P1.Cards.Select(c => c.Name));
+        Mark(pairs, 7);
+        pairs.Enter("GoClickHandler");
+        Assert.Equal("fat billy", pairs.Sm.winner);
+
+        using var t = TwoTricksWon();
+        Mark(t, 3, 4, 7);
+        t.Do("GoClickHandler");
+        Assert.Equal("Please play 1 or 2 or 5 cards.", t.PopUp);
+        t.Do("DownClickHandler");
+        Mark(t, 7);
+        t.Enter("GoClickHandler");
+        Assert.Equal(new[] { "heart 9" }, t.Shown("B4"));
+        Mark(t, 3);
+        t.Do("GoClickHandler");
+        Assert.Equal("Play a higher 1 card.", t.PopUp);
+        Assert.Contains(t.Sm.Game.P1.Cards, c => c.Name == "diamond 5");
+    }
+
     /// <summary>The turn trigger that a call sets, read off a small controller of the turn states.</summary>
     static string TurnAfter(Table t, Action call)
     {
