@@ -36,6 +36,8 @@ public class PlayerShortTests
         Assert.Equal(new[] { "diamond 9", "spades 9" },
             Names(Seat("club 4", "heart 4", "diamond 9", "spades 9", "heart 6").GetCards(fives)));
         Assert.Empty(Seat("club 4", "heart 4", "heart 6").GetCards(fives));
+        Assert.Equal(new[] { "diamond 9", "spades 9" },
+            Names(Seat("heart K", "spades K", "diamond 9", "spades 9").GetCards(fives)));
     }
 
     [Fact]
@@ -47,5 +49,25 @@ public class PlayerShortTests
             "diamond 8", "diamond 9").GetCards(clubFlush));
         Assert.Equal(new[] { "diamond 5", "club 5", "heart 5", "spades 5", "diamond 6" }, answer);
         Assert.Empty(Seat("heart 3", "club 9", "spades J", "diamond K", "heart 2").GetCards(clubFlush));
+
+        // Exactly five clubs make a flush, and it beats the lower heart flush by its highest Rank.
+        var clubs = new[] { "club 3", "club 4", "club 5", "club 6", "club 9" };
+        Assert.Equal(clubs, Names(Seat(clubs.Append("heart K").ToArray())
+            .GetCards(Table.Cards("heart 3", "heart 4", "heart 5", "heart 6", "heart 8"))));
+        // Full houses compare their own triples. A full house or four of a kind is known in any
+        // order it is played, so a flush does not answer it.
+        var eights = Seat("diamond 8", "club 8", "heart 8", "diamond 4", "club 4");
+        Assert.Empty(eights.GetCards(Table.Cards("club K", "heart K", "spades K", "club 9", "heart 9")));
+        var flush = Seat("club 5", "club 6", "club 7", "club 9", "club 10", "club J");
+        Assert.Empty(flush.GetCards(Table.Cards("diamond 4", "heart 4", "diamond 3", "heart 3", "spades 3")));
+        Assert.Empty(flush.GetCards(Table.Cards("diamond 4", "heart 4", "diamond 3", "club 4", "spades 4")));
+    }
+
+    [Fact]
+    public void A_run_is_taken_from_the_given_card_five_long()
+    {
+        var hand = Seat("heart 3", "spades 5", "spades 6", "spades 7", "spades 8", "spades 9", "spades 10");
+        Assert.Equal(new[] { "spades 6", "spades 7", "spades 8", "spades 9", "spades 10" },
+            Names(hand.GetStraight(hand.Cards[2])));
     }
 }

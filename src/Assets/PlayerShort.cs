@@ -200,10 +200,9 @@ namespace Assets
             }
             int count = 0;
             int previousCardPosition = 0;
-            // The run is built from the whole hand in Position order starting at its lowest card,
-            // not from cardGiven; cardGiven only matters when its Rank is -1 or less. Two cards
-            // with the same Position end the run.
-            foreach (var item in Cards.OrderBy(x => x.Position))//orderby is an extentsion method
+            // The run is built from the hand in Position order starting at cardGiven, and takes at
+            // most five cards, so a longer run still gives the five from cardGiven.
+            foreach (var item in Cards.Where(x => x.Position >= cardGiven.Position).OrderBy(x => x.Position).Take(5))//orderby is an extentsion method
             {
                 if (count == 0)
                 {
@@ -267,9 +266,9 @@ namespace Assets
         public Card[] GetFlash(Card card)
         {
             List<Card> methodOut = new List<Card>();
-            // The hand needs more than five cards of the suit; exactly five in hand is not enough,
-            // while CheckFlash on played cards requires exactly five.
-            if (Cards.Count(x => x.Sign == card.Sign) > 5)//already checked combo type(btwn) and therefore used > 5
+            // The hand needs at least five cards of the suit, and the five lowest are taken; CheckFlash
+            // on played cards requires exactly five.
+            if (Cards.Count(x => x.Sign == card.Sign) >= 5)
             {
                 methodOut = Cards.Where(x => x.Sign == card.Sign).OrderBy(x => x.Rank).Take(5).ToList();
             }
@@ -497,18 +496,18 @@ namespace Assets
                 }
             }
 
-            // CheckFullHouse starts from the first card, so a full house is found only when that
-            // first card belongs to the triple.
-            checkdCards = CheckFullHouse(cards.FirstOrDefault(), cards);
+            // CheckFullHouse starts from the middle card by Rank, which always belongs to the
+            // triple, in whatever order the cards were played.
+            checkdCards = CheckFullHouse(cards.OrderBy(x => x.Rank).Skip(2).FirstOrDefault(), cards);
             if (checkdCards.Count() == 5)
             {
                 typeOfCombo = ComboType.FullHouse;
             }
 
-            // The third card is used as the four-of-a-kind key: once the five cards are sorted, a
-            // four of a kind always has its repeated Value in the middle slot, whichever end the
-            // odd card sits at. This assumes cards arrive in that order.
-            checkdCards = CheckFourOfAKind(cards.Skip(2).Take(1).FirstOrDefault(), cards);
+            // The third card is used as the four-of-a-kind key: once the five cards are sorted by
+            // Rank, a four of a kind always has its repeated Value in the middle slot, whichever end
+            // the odd card sits at.
+            checkdCards = CheckFourOfAKind(cards.OrderBy(x => x.Rank).Skip(2).Take(1).FirstOrDefault(), cards);
             if (checkdCards.Count() == 5)
             {
                 typeOfCombo = ComboType.FourOfAKind;
@@ -557,15 +556,13 @@ namespace Assets
                         }
                         else if (cardAnalysis.ComboType == ComboType.Flash)
                         {
-                            // Rank decides which card counts as highest, but the stored value is
-                            // that card's Position, and later cards compare their Rank against
-                            // that stored Position.
+                            // Flushes compare on the highest Rank in each.
                             int myComboMaxRank = 0;
 
                             foreach (var item in cardAnalysis.ComboCards)
                             {
                                 if (item.Rank > myComboMaxRank)
-                                    myComboMaxRank = item.Position;
+                                    myComboMaxRank = item.Rank;
                             }
 
                             int playerComboMaxRank = 0;
@@ -573,7 +570,7 @@ namespace Assets
                             foreach (var item in cards)
                             {
                                 if (item.Rank > playerComboMaxRank)
-                                    playerComboMaxRank = item.Position;
+                                    playerComboMaxRank = item.Rank;
                             }
 
                             if (myComboMaxRank > playerComboMaxRank)
@@ -588,9 +585,9 @@ namespace Assets
                             int myComboMaxValue = 0;
                             foreach (var item in cardAnalysis.ComboCards)
                             {
-                                // The triple's Value is taken from the first hand card that has
-                                // three of a kind. For the played cards, GetTripple also searches
-                                // the hand, not the played cards.
+                                // The triple's Value is taken from the first card that has three
+                                // of a kind: in the hand for this combo, in the played cards for
+                                // the other.
                                 if (GetTripple(item).Count() == 3)
                                 {
                                     myComboMaxValue = int.Parse(GetTripple(item).FirstOrDefault().ValueForStraight);
@@ -601,9 +598,9 @@ namespace Assets
                             int playerComboMaxValue = 0;
                             foreach (var item in cards)
                             {
-                                if (GetTripple(item).Count() == 3)
+                                if (CheckTripple(item, cards).Count() == 3)
                                 {
-                                    playerComboMaxValue = int.Parse(GetTripple(item).FirstOrDefault().ValueForStraight);
+                                    playerComboMaxValue = int.Parse(CheckTripple(item, cards).FirstOrDefault().ValueForStraight);
                                     break;
                                 }
                             }
@@ -630,9 +627,9 @@ namespace Assets
                             int playerComboMaxValue = 0;
                             // The played four-of-a-kind value comes from the middle card, as in
                             // the type check above.
-                            if (CheckFourCards(cards.Skip(2).Take(1).FirstOrDefault(), cards).Count() == 4)
+                            if (CheckFourCards(cards.OrderBy(x => x.Rank).Skip(2).Take(1).FirstOrDefault(), cards).Count() == 4)
                                 {
-                                    playerComboMaxValue = int.Parse(cards.Skip(2).Take(1).FirstOrDefault().ValueForStraight);
+                                    playerComboMaxValue = int.Parse(cards.OrderBy(x => x.Rank).Skip(2).Take(1).FirstOrDefault().ValueForStraight);
                                 }
                             
                             if (myComboMaxValue > playerComboMaxValue)
@@ -691,15 +688,15 @@ namespace Assets
             {
                 foreach (var doubleCardName in getStoredDoubles)
                 {
-                    // Doubles are compared on ValueForStraight as ints. Every higher double
-                    // overwrites the last, so the highest double in the hand is kept, not the
-                    // lowest one that wins.
+                    // Doubles are compared on ValueForStraight as ints, lowest first, so the
+                    // lowest double that wins is kept.
                     if (doubleCardName > int.Parse(cards.FirstOrDefault().ValueForStraight))
                     {
                         ca.IsBiggerDoubleExists = true;
                         // Matching on ValueForStraight.ToString() assumes the stored string has no
                         // leading zeros or padding.
                         ca.BiggerDoubleCard = Cards.Where(x => x.ValueForStraight == doubleCardName.ToString()).OrderBy(x => x.Rank).Take(2).ToArray();
+                        break;
                     }
                 }
                 ca.DoublesInHand = getStoredDoubles;
