@@ -56,7 +56,7 @@ public class CPU1State : GameStateBase
             Debug.Log(hm.sm.Game.CPU1.Cards.Where(x => !x.IsPlayed).Count());
 
             // The hand display has three card backs under child 1 of the slot; with two cards left
-            // the middle one is hidden, with one left the outer two are hidden, and with none left
+            // the middle one is hidden, with one left only the middle one shows, and with none left
             // all three are hidden.
             var cardCount = hm.sm.Game.CPU1.Cards.Where(x => !x.IsPlayed).Count();
             if (cardCount == 2)
@@ -64,6 +64,7 @@ public class CPU1State : GameStateBase
             else if (cardCount == 1)
             {
                 hm.cpu1Slot.transform.GetChild(1).transform.GetChild(0).gameObject.SetActive(false);
+                hm.cpu1Slot.transform.GetChild(1).transform.GetChild(1).gameObject.SetActive(true);
                 hm.cpu1Slot.transform.GetChild(1).transform.GetChild(2).gameObject.SetActive(false);
             }
             else if (cardCount == 0)

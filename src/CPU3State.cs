@@ -36,7 +36,7 @@ public class CPU3State : GameStateBase
 
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        ShowCPUAnimation(2, hm.sm.Game.CPU3, 0);
+        ShowCPUAnimation(4, hm.sm.Game.CPU3, 0);
 
         // Skipped on a pass, so the board and the visible hand stay unchanged.
         if (CardsToSetOnBoard != null && CardsToSetOnBoard.Any())
@@ -46,14 +46,15 @@ public class CPU3State : GameStateBase
             Debug.Log("CPU3 cards");
             Debug.Log(hm.sm.Game.CPU3.Cards.Where(x => !x.IsPlayed).Count());
 
-            // Three backs under child 1: two cards left hides back 1, one card left hides backs 0
-            // and 2, none left hides all of them, and any other count shows all three.
+            // Three backs under child 1: two cards left hides back 1, one card left shows back 1
+            // alone, none left hides all of them, and any other count shows all three.
             var cardCount = hm.sm.Game.CPU3.Cards.Where(x => !x.IsPlayed).Count();
             if (cardCount == 2)
                 hm.cpu3Slot.transform.GetChild(1).transform.GetChild(1).gameObject.SetActive(false);
             else if (cardCount == 1)
             {
                 hm.cpu3Slot.transform.GetChild(1).transform.GetChild(0).gameObject.SetActive(false);
+                hm.cpu3Slot.transform.GetChild(1).transform.GetChild(1).gameObject.SetActive(true);
                 hm.cpu3Slot.transform.GetChild(1).transform.GetChild(2).gameObject.SetActive(false);
             }
             else if (cardCount == 0)

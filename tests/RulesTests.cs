@@ -273,6 +273,12 @@ public class RulesTests
         Assert.Equal(52, hands.SelectMany(h => h).Select(c => c.Name).Distinct().Count());
     }
 
+    static string[] Backs(Table t, string slot)
+    {
+        var shown = t.At(slot + "/CardBacks").transform;
+        return Enumerable.Range(0, 3).Select(shown.GetChild).Where(b => b.gameObject.activeSelf).Select(b => b.name).ToArray();
+    }
+
     [Fact]
     public void A_CPUs_card_backs_shrink_at_two_one_and_no_cards_left()
     {
@@ -281,8 +287,15 @@ public class RulesTests
             using var t = new Table(codingMode: true);
             t.Sm.Game.CPU1.Cards = Table.Cards("heart 3", "heart 4", "heart 5").Take(left + 1).ToList();
             t.Enter("MarkAsSelectedClickHandler Row1Card1", "GoClickHandler");
-            var shown = t.At("CPU1Slot/CardBacks").transform;
-            Assert.Equal(backs, Enumerable.Range(0, 3).Select(shown.GetChild).Where(b => b.gameObject.activeSelf).Select(b => b.name));
+            Assert.Equal(backs, Backs(t, "CPU1Slot"));
         }
+
+        // From three cards to two, then to one: the middle back shows again.
+        using var each = new Table(codingMode: true);
+        var game = each.Sm.Game;
+        (game.CPU1.Cards, game.CPU2.Cards, game.CPU3.Cards) = (Table.Cards("club 3", "club 6", "club 9"),
+            Table.Cards("heart 3", "heart 6", "heart 9"), Table.Cards("spades 3", "spades 6", "spades 9"));
+        each.Enter("MarkAsSelectedClickHandler Row1Card1", "GoClickHandler", "MarkAsSelectedClickHandler Row1Card3", "GoClickHandler");
+        Assert.All(new[] { "CPU1Slot", "CPU2Slot", "CPU3Slot" }, slot => Assert.Equal(new[] { "Back2" }, Backs(each, slot)));
     }
 }
