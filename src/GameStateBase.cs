@@ -1022,20 +1022,20 @@ public class GameStateBase : StateMachineBehaviour
                 }
             }
 
+            MarkAsUnSelected("Row1Card" + (i + 1));
+
             if(!isAlreadyPlayed)
             {
                 hm.Row1Position.transform.GetChild(i).gameObject.GetComponent<Image>().color =
                     new Color(0f,0,0,0);
             }
 
-            MarkAsUnSelected("Row1Card" + (i + 1));
-
         }
     }
 
     /// <summary>
     /// With a suit letter, cards whose Name contains it (case-insensitive) are hidden from row 1.
-    /// With ' ', every card is shown. Slots beyond the hand size fail silently in the try blocks.
+    /// With ' ', every card is shown. Slots beyond the hand size get no card and are hidden.
     /// </summary>
     public void ShowRow1(char sign = ' ')
     {
@@ -1069,7 +1069,7 @@ public class GameStateBase : StateMachineBehaviour
             }
             catch
             {
-
+                GameObject.Find("Row1Card" + i).gameObject.SetActive(false);
             }
 
             if (sign != ' ')
@@ -1190,7 +1190,7 @@ public class GameStateBase : StateMachineBehaviour
                 normalColor;
             Card card = GameObject.Find(gameObjectName).gameObject.GetComponent<CardManager>().Card;
 
-            if (CardsMarked.Any())
+            if (card != null && CardsMarked.Any())
             {
                 Card c = CardsMarked.FirstOrDefault(x => x.Name == card.Name);
                 if (c != null)

@@ -208,8 +208,14 @@ public class JobTests
         Assert.Equal(new[] { "empty card" }.Concat(GameStateBase.DebugModeCards().Skip(1).Take(12).Select(c => c.Name)),
             played.Shown("Row1Position"));
         Assert.Equal(played.Sm.normalColor, played.At("Row1Card2").GetComponent<Image>().color);
+        Assert.Equal(new Color(0, 0, 0, 0), played.At("Row1Card1").GetComponent<Image>().color);
         played.Enter("MarkAsSelectedClickHandler Row1Card13", "GoClickHandler");
         Assert.DoesNotContain(played.Sm.Game.P1.Cards, c => c.Name == "diamond 2");
+
+        // A hand of three fills three slots, and the rest show nothing.
+        played.Sm.Game.P1.Cards = Table.Cards("diamond 4", "club 4", "heart 9");
+        played.Sm.ShowRow1();
+        Assert.Equal(new[] { "diamond 4", "club 4", "heart 9" }, played.Shown("Row1Position"));
     }
 
     [Fact]
