@@ -365,7 +365,7 @@ public class HomeManager : MonoBehaviour
         {
             // A name is cut to its first 15 characters for display only, and the cut is not saved
             // back. A 20-character name shows 15 characters.
-            if(item.UserName.Length >=15)
+            if(item.UserName.Length >15)
 			{
                 item.UserName = item.UserName.Remove(15);
 			}
@@ -587,8 +587,8 @@ public class HomeManager : MonoBehaviour
         Sprite sprite = null;
         sprite = Resources.Load<Sprite>("Charecters/" + name);
 
-        // Clears every button's check child and sets its animator State to 0 before the chosen
-        // button is marked.
+        // Clears every button's check child, the random one's too, and sets its animator State to 0
+        // before the chosen button is marked.
         foreach (var item in CharecterList.Select(x => x.Name))
         {
             var panel = GameObject.Find(item + "Button");
@@ -602,6 +602,7 @@ public class HomeManager : MonoBehaviour
             var DefaultPanel = GameObject.Find("RandomButton");
             var DefaultPanelAnimator = DefaultPanel.gameObject.GetComponent<Animator>();
             DefaultPanelAnimator.SetInteger("State", 0);
+            DefaultPanel.transform.GetChild(0).gameObject.SetActive(false);
         }
 
         var p = GameObject.Find(givenName + "Button");
