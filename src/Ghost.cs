@@ -42,14 +42,14 @@ public class Ghost : MonoBehaviour
                 waitTime -= Time.deltaTime;
             }
 
-            // This flip runs on every frame spent inside the arrival radius, not once per arrival,
-            // so the sprite alternates facing while it waits.
-            if (movingRight)
+            // It turns only as it sets off for a new spot, to face it: -180 when the spot lies to
+            // the left, 0 when it lies to the right.
+            if (waitTime == startWaitTime && moveSpots[randomSpot].position.x < transform.position.x)
             {
                 transform.eulerAngles = new Vector3(0, -180, 0);
                 movingRight = false;
             }
-            else
+            else if (waitTime == startWaitTime && moveSpots[randomSpot].position.x > transform.position.x)
             {
                 transform.eulerAngles = new Vector3(0, 0, 0);
                 movingRight = true;

@@ -416,9 +416,13 @@ public class JobTests
         var facings = new System.Collections.Generic.HashSet<float>();
         for (int i = 0; i < 400; i++)
         {
+            var x = ghost.position.x;
             t.Wait(Host.FrameStep);
             xs.Add(ghost.position.x);
             facings.Add(ghost.eulerAngles.y);
+            // It faces the way it moves.
+            if (ghost.position.x != x)
+                Assert.Equal(ghost.position.x < x ? -180f : 0f, ghost.eulerAngles.y);
         }
         Assert.All(xs, x => Assert.InRange(x, 0f, 4f));
         Assert.Contains(0f, xs);
