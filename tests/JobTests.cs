@@ -444,5 +444,17 @@ public class JobTests
         using var t = new Table();
         Assert.Equal(512, t.At("Main Camera").GetComponent<Pixelation>().renderTexture.width);
         Assert.Equal(20, GUI.depth);
+
+        // A phone held upright, less than half as wide as tall, keeps the texture's width.
+        Screen.SetResolution(1080, 2400, true);
+        try
+        {
+            using var portrait = new Table();
+            Assert.Equal(256, portrait.At("Main Camera").GetComponent<Pixelation>().renderTexture.width);
+        }
+        finally
+        {
+            Screen.SetResolution(1920, 1080, true);
+        }
     }
 }

@@ -124,6 +124,8 @@ namespace UnityEngine
         public static float Ceil(float f) => (float)Math.Ceiling(f);
 
         public static float Log(float f) => (float)Math.Log(f);
+
+        public static int Max(int a, int b) => Math.Max(a, b);
     }
 
     public static class Random
@@ -148,9 +150,15 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width => 1920;
+        public static int width { get; private set; } = 1920;
 
-        public static int height => 1080;
+        public static int height { get; private set; } = 1080;
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+        }
     }
 
     public static class GUI
