@@ -27,19 +27,15 @@ namespace Assets
         //get double
         public Card[] GetDouble(Card card)
         {
-            List<Card> methodOut = new List<Card>();
             // Takes up to two cards of the same Value, lowest Rank first; the count is 2 only if
             // the hand holds at least a pair, and the card itself counts toward it.
-            methodOut = Cards.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(2).ToList();
-            return methodOut.ToArray();
+            return Cards.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(2).ToArray();
         }
 
         public Card[] CheckDouble(Card card, Card[] gc) 
         {
             //robot or player
-            List<Card> methodOut = new List<Card>();
-            methodOut = gc.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(2).ToList();
-            return methodOut.ToArray();
+            return gc.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(2).ToArray();
         }
 
         //Getting all doubles
@@ -47,7 +43,7 @@ namespace Assets
         {
             List<int> methodOut = new List<int>();
 
-            var myOrdered = Cards.OrderBy<Card, int>((Card x) => x.Rank);//orderby is extrastension to linq
+            var myOrdered = Cards.OrderBy(x => x.Rank);//orderby is extrastension to linq
             foreach (var item in myOrdered)
             {
                 var doubleItem = GetDouble(item) ;
@@ -67,7 +63,7 @@ namespace Assets
             var combos = new List<CardAnalysis>();
             CardAnalysis cardAnalysis;
 
-            var myOrdered = Cards.OrderBy<Card, int>((Card x) => x.Rank);//orderby is extrastension to linq
+            var myOrdered = Cards.OrderBy(x => x.Rank);//orderby is extrastension to linq
             foreach (var item in myOrdered)
             {
                 if (GetStraight(item).Count() == 5)
@@ -175,18 +171,12 @@ namespace Assets
 
         public Card[] GetTripple(Card card)
         {
-            List<Card> methodOut = new List<Card>();
-
-            methodOut = Cards.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(3).ToList();
-            return methodOut.ToArray();
+            return Cards.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(3).ToArray();
         }
 
         public Card[] CheckTripple(Card card,Card[] givenCards)
         {
-            List<Card> methodOut = new List<Card>();
-
-            methodOut = givenCards.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(3).ToList();
-            return methodOut.ToArray();
+            return givenCards.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(3).ToArray();
         }
 
         public Card[] GetStraight(Card cardGiven)
@@ -339,16 +329,12 @@ namespace Assets
 
         public Card[] GetFourCards(Card card)
         {
-            List<Card> methodOut = new List<Card>();
-            methodOut = Cards.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(4).ToList();
-            return methodOut.ToArray();
+            return Cards.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(4).ToArray();
         }
 
         public Card[] CheckFourCards(Card card, Card[] gc)
         {
-            List<Card> methodOut = new List<Card>();
-            methodOut = gc.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(4).ToList();
-            return methodOut.ToArray();
+            return gc.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(4).ToArray();
         }
 
         public Card[] GetFourOfAKind(Card card)
@@ -414,7 +400,7 @@ namespace Assets
             {
                 // The double, straight, flush and other checks below run in both branches, so
                 // combo flags can be set even when this is not the opening card.
-                ca.IsDoubleWithFirstCardExists = isFirstCard == true ? true : false;
+                ca.IsDoubleWithFirstCardExists = isFirstCard;
                 ca.IsDoubleExists = true;
                 ca.DoubleWithFirstCard = GetDouble(card);
             }
@@ -520,7 +506,7 @@ namespace Assets
                 {
                     // This depends on ComboType's numeric order matching combo strength; only
                     // combos of the same or a higher type than the one played are considered.
-                    if (System.Convert.ToInt32(cardAnalysis.ComboType) >= System.Convert.ToInt32(typeOfCombo))
+                    if (cardAnalysis.ComboType >= typeOfCombo)
                     {
                         if (cardAnalysis.ComboType == ComboType.Straight)
                         {
@@ -747,11 +733,9 @@ namespace Assets
             List<Card> cardToBeSend = new List<Card>();
             if (cards == null)
             {
-                List<Card> makeList = new List<Card>();
                 // With an empty hand FirstOrDefault adds null to the list. The list itself is
                 // never null, so the check below never sets a pass.
-                makeList.Add(Cards.OrderBy(x => x.Rank).FirstOrDefault());
-                cardToBeSend = makeList;
+                cardToBeSend.Add(Cards.OrderBy(x => x.Rank).FirstOrDefault());
                 if (cardToBeSend == null)
                 {
                     this.IsPass = true;
