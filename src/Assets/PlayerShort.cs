@@ -32,10 +32,10 @@ namespace Assets
             return Cards.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(2).ToArray();
         }
 
-        public Card[] CheckDouble(Card card, Card[] gc) 
+        public Card[] CheckDouble(Card card, Card[] givenCards) 
         {
             //robot or player
-            return gc.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(2).ToArray();
+            return givenCards.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(2).ToArray();
         }
 
         //Getting all doubles
@@ -332,9 +332,9 @@ namespace Assets
             return Cards.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(4).ToArray();
         }
 
-        public Card[] CheckFourCards(Card card, Card[] gc)
+        public Card[] CheckFourCards(Card card, Card[] givenCards)
         {
-            return gc.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(4).ToArray();
+            return givenCards.Where(x => x.Value == card.Value).OrderBy(y => y.Rank).Take(4).ToArray();
         }
 
         public Card[] GetFourOfAKind(Card card)
@@ -350,14 +350,14 @@ namespace Assets
             return combinedCardList.ToArray();
         }
 
-        public Card[] CheckFourOfAKind(Card card, Card[] gc)
+        public Card[] CheckFourOfAKind(Card card, Card[] givenCards)
         {
             List<Card> combinedCardList = new List<Card>();
-            if (CheckFourCards(card, gc).Count() == 4 && gc.Count() >= 5)
+            if (CheckFourCards(card, givenCards).Count() == 4 && givenCards.Count() >= 5)
             {
-                combinedCardList = CheckFourCards(card, gc).ToList();
-                // Same rule as GetFourOfAKind, applied to the played cards gc instead of the hand.
-                combinedCardList.Add(gc.OrderBy(x => x.Rank).FirstOrDefault(x => x.Value != card.Value));
+                combinedCardList = CheckFourCards(card, givenCards).ToList();
+                // Same rule as GetFourOfAKind, applied to the given cards instead of the hand.
+                combinedCardList.Add(givenCards.OrderBy(x => x.Rank).FirstOrDefault(x => x.Value != card.Value));
             }
             return combinedCardList.ToArray();
         }
@@ -672,16 +672,16 @@ namespace Assets
             var getStoredDoubles = GetAllDoubles();
             if (getStoredDoubles.Any())
             {
-                foreach (var doubleCardName in getStoredDoubles)
+                foreach (var doubleValue in getStoredDoubles)
                 {
                     // Doubles are compared on ValueForStraight as ints, lowest first, so the
                     // lowest double that wins is kept.
-                    if (doubleCardName > int.Parse(cards.FirstOrDefault().ValueForStraight))
+                    if (doubleValue > int.Parse(cards.FirstOrDefault().ValueForStraight))
                     {
                         ca.IsBiggerDoubleExists = true;
                         // Matching on ValueForStraight.ToString() assumes the stored string has no
                         // leading zeros or padding.
-                        ca.BiggerDoubleCard = Cards.Where(x => x.ValueForStraight == doubleCardName.ToString()).OrderBy(x => x.Rank).Take(2).ToArray();
+                        ca.BiggerDoubleCard = Cards.Where(x => x.ValueForStraight == doubleValue.ToString()).OrderBy(x => x.Rank).Take(2).ToArray();
                         break;
                     }
                 }
@@ -797,27 +797,27 @@ namespace Assets
                 // two-card and one-card checks, which never match five, and ends as a pass.
                 if (cards.Count() == 5)
                 {
-                    var xanalysedCard = AnalysAgainstComboCard(cardToBeSend.ToArray());//combo cards given)
-                    if (xanalysedCard.IsBiggerComboExists)
+                    var comboAnalysis = AnalysAgainstComboCard(cardToBeSend.ToArray());//combo cards given)
+                    if (comboAnalysis.IsBiggerComboExists)
                     {
-                        return xanalysedCard.BiggerComboCards;
+                        return comboAnalysis.BiggerComboCards;
                     }
                 }
                 if (cards.Count() == 2)
                 {
-                    var xanalysedCard = AnalysAgainstDoubleCard(cardToBeSend.ToArray());
-                    if (xanalysedCard.IsBiggerDoubleExists)
+                    var doubleAnalysis = AnalysAgainstDoubleCard(cardToBeSend.ToArray());
+                    if (doubleAnalysis.IsBiggerDoubleExists)
                     {
-                        return xanalysedCard.BiggerDoubleCard;
+                        return doubleAnalysis.BiggerDoubleCard;
                     }
                 }
                 else
                 if (cards.Count() == 1)
                 {
-                    var xanalysedCard = AnalysAgainstSingleCard(cardToBeSend.FirstOrDefault());
-                    if (xanalysedCard.IsSingleCardExists)
+                    var singleAnalysis = AnalysAgainstSingleCard(cardToBeSend.FirstOrDefault());
+                    if (singleAnalysis.IsSingleCardExists)
                     {
-                        return xanalysedCard.SingleCard;
+                        return singleAnalysis.SingleCard;
                     }
                 }
                 // IsPass is set on the local analysis object, not on the player, so a caller sees
