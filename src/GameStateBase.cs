@@ -681,8 +681,7 @@ public class GameStateBase : StateMachineBehaviour
         // every deal identical.
         if (hm.IsCodingMode)
         {
-            cardsToShuffle = DebugModeCards();
-            return cardsToShuffle;
+            return DebugModeCards();
         }
 
         System.Random random = new System.Random();
@@ -720,22 +719,22 @@ public class GameStateBase : StateMachineBehaviour
         go.GetComponent<Image>().sprite = SetCardImage(card.Name);
     }
 
-    public IEnumerator PrepareBoardWithDelay(GameObject boardNr)
+    public IEnumerator PrepareBoardWithDelay(GameObject board)
     {
         yield return new WaitForSeconds(.7f);
-        PrepareBoard(boardNr);
+        PrepareBoard(board);
     }
 
     /// <summary>
     /// Activates the board and hides all of its card slots, so the previous play does not show
     /// through.
     /// </summary>
-    public void PrepareBoard(GameObject boardNr)
+    public void PrepareBoard(GameObject board)
     {
-        boardNr.gameObject.SetActive(true);
-        for (int i = 0; i < boardNr.transform.childCount; i++)
+        board.gameObject.SetActive(true);
+        for (int i = 0; i < board.transform.childCount; i++)
         {
-            boardNr.transform.GetChild(i).gameObject.SetActive(false);
+            board.transform.GetChild(i).gameObject.SetActive(false);
         }
     }
 
@@ -1153,9 +1152,9 @@ public class GameStateBase : StateMachineBehaviour
         Debug.Log("MarkAsSelected : " + gameObjectName);
         if (hm.sm.IsP1HandActive)
         {
-            Color img = GameObject.Find(gameObjectName).gameObject.GetComponent<Image>().color;
+            Color color = GameObject.Find(gameObjectName).gameObject.GetComponent<Image>().color;
 
-            if (img != fadeColor)
+            if (color != fadeColor)
             {
                 GameObject.Find(gameObjectName).gameObject.GetComponent<Image>().color = fadeColor;
                 // The card added comes from the EventSystem's current selection, not from
@@ -1340,14 +1339,11 @@ public class GameStateBase : StateMachineBehaviour
         hm.sm.Game.CPU2.IsPass = false;
         hm.sm.Game.CPU3.IsPass = false;
 
-        List<Card> LastCards = new List<Card>();
-        LastCards = hm.sm.Game.Round.LastCards;
+        List<Card> LastCards = hm.sm.Game.Round.LastCards;
 
-        PlayerShort LastPlayer = new PlayerShort();
-        LastPlayer = hm.sm.Game.Round.LastPlayer;
+        PlayerShort LastPlayer = hm.sm.Game.Round.LastPlayer;
 
-        PlayerShort FirstPlayer = new PlayerShort();
-        FirstPlayer = hm.sm.Game.Round.FirstPlayer;
+        PlayerShort FirstPlayer = hm.sm.Game.Round.FirstPlayer;
 
         hm.sm.Game.Round = new Round();
 
@@ -1596,8 +1592,7 @@ public class GameStateBase : StateMachineBehaviour
     /// </summary>
     public Sprite SetCardImage(string name)
     {
-        Sprite sprite = Resources.Load<Sprite>("cards/" + name);
-        return sprite;
+        return Resources.Load<Sprite>("cards/" + name);
     }
 
     /// <summary>
@@ -1796,7 +1791,7 @@ public class GameStateBase : StateMachineBehaviour
         }
     }
 
-    public void CPUPlayed(Card[] cardsToSetOnBoard, PlayerShort cPU3)
+    public void CPUPlayed(Card[] cardsToSetOnBoard, PlayerShort cpu)
     {
         if (hm.sm.Game.Round.IsPlayFirstCard)
         {
@@ -1839,7 +1834,7 @@ public class GameStateBase : StateMachineBehaviour
 
         // The trick winner's lead clears the winner marker, so the next player is again held to
         // the current play mode.
-        if (hm.sm.Game.Round.IsTurnWinnerDetected && hm.sm.Game.Round.TurnWinner.UserName == cPU3.UserName
+        if (hm.sm.Game.Round.IsTurnWinnerDetected && hm.sm.Game.Round.TurnWinner.UserName == cpu.UserName
             )
         {
             hm.sm.Game.Round.IsTurnWinnerDetected = false;
@@ -2094,29 +2089,29 @@ public class GameStateBase : StateMachineBehaviour
     /// </summary>
     public void GetScore()
     {
-        int fatBillyInHand = hm.sm.Game.CPU1.Cards.Where(x => !x.IsPlayed).Sum(x => x.Rank);
-        int kingKofassaInHand = hm.sm.Game.CPU2.Cards.Where(x => !x.IsPlayed).Sum(x => x.Rank);
-        int chineseTraderInHand = hm.sm.Game.CPU3.Cards.Where(x => !x.IsPlayed).Sum(x => x.Rank);
+        int cpu1InHand = hm.sm.Game.CPU1.Cards.Where(x => !x.IsPlayed).Sum(x => x.Rank);
+        int cpu2InHand = hm.sm.Game.CPU2.Cards.Where(x => !x.IsPlayed).Sum(x => x.Rank);
+        int cpu3InHand = hm.sm.Game.CPU3.Cards.Where(x => !x.IsPlayed).Sum(x => x.Rank);
         int p1InHand = hm.sm.Game.P1.Cards.Where(x => !x.IsPlayed).Sum(x => x.Rank);
 
         // Only the winner's score is parsed back to int for the high score. The negative entries
         // stay text only.
         if (winner == hm.sm.Game.P1.UserName)
         {
-            PlayerScore = (fatBillyInHand + kingKofassaInHand + chineseTraderInHand).ToString();
+            PlayerScore = (cpu1InHand + cpu2InHand + cpu3InHand).ToString();
             hm.SetHighScore(new HomeManager.HighScore()
             {
                 UserName = hm.UserNameText.GetComponent<Text>().text,
                 Score = int.Parse(PlayerScore)
             });
-            CPU1Score = "-" + fatBillyInHand;
-            CPU2Score = "-" + kingKofassaInHand;
-            CPU3Score = "-" + chineseTraderInHand;
+            CPU1Score = "-" + cpu1InHand;
+            CPU2Score = "-" + cpu2InHand;
+            CPU3Score = "-" + cpu3InHand;
         }
         else if (winner == hm.sm.Game.CPU1.UserName)
         {
             PlayerScore = "-" + p1InHand;
-            CPU1Score = (p1InHand + kingKofassaInHand + chineseTraderInHand).ToString();
+            CPU1Score = (p1InHand + cpu2InHand + cpu3InHand).ToString();
             hm.SetHighScore(new HomeManager.HighScore()
             {
 
@@ -2124,32 +2119,32 @@ public class GameStateBase : StateMachineBehaviour
                 Score = int.Parse(CPU1Score)
             });
 
-            CPU2Score = "-" + kingKofassaInHand;
-            CPU3Score = "-" + chineseTraderInHand;
+            CPU2Score = "-" + cpu2InHand;
+            CPU3Score = "-" + cpu3InHand;
         }
         else if (winner == hm.sm.Game.CPU2.UserName)
         {
             PlayerScore = "-" + p1InHand;
-            CPU2Score = (p1InHand + fatBillyInHand + chineseTraderInHand).ToString();
+            CPU2Score = (p1InHand + cpu1InHand + cpu3InHand).ToString();
             hm.SetHighScore(new HomeManager.HighScore()
             {
                 UserName = "CPU2",
                 Score = int.Parse(CPU2Score)
             });
-            CPU1Score = "-" + fatBillyInHand;
-            CPU3Score = "-" + chineseTraderInHand;
+            CPU1Score = "-" + cpu1InHand;
+            CPU3Score = "-" + cpu3InHand;
         }
         else if (winner == hm.sm.Game.CPU3.UserName)
         {
             PlayerScore = "-" + p1InHand;
-            CPU3Score = (p1InHand + fatBillyInHand + kingKofassaInHand).ToString();
+            CPU3Score = (p1InHand + cpu1InHand + cpu2InHand).ToString();
             hm.SetHighScore(new HomeManager.HighScore()
             {
                 UserName = "CPU3",
                 Score = int.Parse(CPU3Score)
             });
-            CPU1Score = "-" + fatBillyInHand;
-            CPU2Score = "-" + kingKofassaInHand;
+            CPU1Score = "-" + cpu1InHand;
+            CPU2Score = "-" + cpu2InHand;
         }
     }
 
@@ -2597,25 +2592,20 @@ public class GameStateBase : StateMachineBehaviour
         else if (P1CardsPlayed.Count() == 5)
         {
 
-            string f = P1CardsPlayed.Skip(0).Take(1).FirstOrDefault().UIName;
-            CardManager c = GameObject.Find(f).gameObject.
-                GetComponent<CardManager>();
-
-            c.Card = new Card()
-            {
-                Name = "Played"
-            };
+            GameObject.Find(P1CardsPlayed.Skip(0).Take(1).FirstOrDefault().UIName).gameObject.
+                GetComponent<CardManager>().Card = new Card()
+                {
+                    Name = "Played"
+                };
 
             GameObject.Find(P1CardsPlayed.Skip(0).Take(1).FirstOrDefault().UIName).gameObject.
                 GetComponent<Image>().sprite = hm.EmptyCard.GetComponent<Image>().sprite;
 
-            string s = P1CardsPlayed.Skip(1).Take(1).FirstOrDefault().UIName;
-            CardManager c1 = GameObject.Find(s).gameObject.
-                GetComponent<CardManager>();
-            c1.Card = new Card()
-            {
-                Name = "Played"
-            };
+            GameObject.Find(P1CardsPlayed.Skip(1).Take(1).FirstOrDefault().UIName).gameObject.
+                GetComponent<CardManager>().Card = new Card()
+                {
+                    Name = "Played"
+                };
 
             GameObject.Find(P1CardsPlayed.Skip(1).Take(1).FirstOrDefault().UIName).gameObject.
                 GetComponent<Image>().sprite = hm.EmptyCard.GetComponent<Image>().sprite;
