@@ -251,8 +251,8 @@ public class HomeManager : MonoBehaviour
                 panel.gameObject.SetActive(false);
             }
 
-            var p = GameObject.Find("BackgroundSlot").transform.Find(StageName);
-            p.gameObject.SetActive(true);
+            var stage = GameObject.Find("BackgroundSlot").transform.Find(StageName);
+            stage.gameObject.SetActive(true);
         
         
         // The game is started before the "s" trigger is set on the Animator.
@@ -356,11 +356,11 @@ public class HomeManager : MonoBehaviour
         Scores.text = string.Empty;
         // FromJson gives null when nothing has been saved under "Highscores", which leaves the
         // table empty.
-        var a = JsonUtility.FromJson<HighScores>(PlayerPrefs.GetString("Highscores"));        
-        if(a == null)
+        var hs = JsonUtility.FromJson<HighScores>(PlayerPrefs.GetString("Highscores"));        
+        if(hs == null)
             return;
         // Rows are shown highest score first. The stored order is left unchanged.
-        var highScores = a.HighscoresList.OrderByDescending(x => x.Score);
+        var highScores = hs.HighscoresList.OrderByDescending(x => x.Score);
         foreach (var item in highScores)
         {
             // A name is cut to its first 15 characters for display only, and the cut is not saved
@@ -434,8 +434,8 @@ public class HomeManager : MonoBehaviour
     public void RestartGameClickHandler()
     {
         BackgroundSound.Stop();
-        var p = GameObject.Find("BackgroundSlot").transform.Find(StageName);
-        p.GetComponent<AudioSource>().Play();
+        var stage = GameObject.Find("BackgroundSlot").transform.Find(StageName);
+        stage.GetComponent<AudioSource>().Play();
         sm.StartGame();
         sm.a.SetTrigger("s");
 	}
@@ -464,17 +464,17 @@ public class HomeManager : MonoBehaviour
     /// </summary>
     public void SubmitButtonClicked() 
 	{
-        var s = string.Empty;
+        var userName = string.Empty;
         try
         {
-            s = GameObject.Find("InputField").transform.GetChild(2).GetComponent<Text>().text.ToString();
+            userName = GameObject.Find("InputField").transform.GetChild(2).GetComponent<Text>().text;
         }
         catch
         {
-			s = "Player";
+			userName = "Player";
         }
-        Debug.Log("Submit Clicked!  " + s); 
-        UserNameText.GetComponent<Text>().text = s;
+        Debug.Log("Submit Clicked!  " + userName); 
+        UserNameText.GetComponent<Text>().text = userName;
         LogInMenu.gameObject.SetActive(false);
         MainMenu.gameObject.SetActive(true);
         RenderPanel(MainMenu);
@@ -504,17 +504,6 @@ public class HomeManager : MonoBehaviour
         System.Random rnd = new System.Random();
         
 
-        string name = string.Empty;
-        if (sm.PlayerName == "Random")
-        {
-            var rndNumber = CharecterList.Select(x => x.Nr).ToArray()[rnd.Next(CharecterList.Count())];
-            name = CharecterList.FirstOrDefault(x => x.Nr == rndNumber).Name;
-        }
-
-
-        Sprite sprite = null;
-        sprite = Resources.Load<Sprite>("Charecters/" + name);
-
         //PLAYER 2,3 and 4
 
         var cNumbers = CharecterList.Where(x => x.Name != sm.PlayerName).Select(x => x.Nr).ToArray();
@@ -528,7 +517,6 @@ public class HomeManager : MonoBehaviour
             selectedCharecterNumbers.Add(rndNumber);
             cNumbers = cNumbers.ToList().Where(x => x != rndNumber).ToArray();
         }
-        int i4 = cNumbers[rnd.Next(cNumbers.Length)];
 
         // Every portrait is hidden in all four player panels first. Each panel needs a child named
         // after every character, or Find returns null.
@@ -584,9 +572,6 @@ public class HomeManager : MonoBehaviour
             RandomText.gameObject.SetActive(false);
         }
 
-        Sprite sprite = null;
-        sprite = Resources.Load<Sprite>("Charecters/" + name);
-
         // Clears every button's check child, the random one's too, and sets its animator State to 0
         // before the chosen button is marked.
         foreach (var item in CharecterList.Select(x => x.Name))
@@ -605,18 +590,18 @@ public class HomeManager : MonoBehaviour
             DefaultPanel.transform.GetChild(0).gameObject.SetActive(false);
         }
 
-        var p = GameObject.Find(givenName + "Button");
-        p.transform.GetChild(0).gameObject.SetActive(true);
-        var pAnimator = p.gameObject.GetComponent<Animator>();
+        var button = GameObject.Find(givenName + "Button");
+        button.transform.GetChild(0).gameObject.SetActive(true);
+        var buttonAnimator = button.gameObject.GetComponent<Animator>();
         // In this button animator, State 1 marks the selected button.
-        pAnimator.SetInteger("State", 1);
+        buttonAnimator.SetInteger("State", 1);
 
         float r = 0.0f;
         float g = 100.0f;
         float b = 0.0f;
-        ColorBlock colors=p.transform.GetChild(1).gameObject.GetComponent<Button>().colors;
+        ColorBlock colors=button.transform.GetChild(1).gameObject.GetComponent<Button>().colors;
         colors.highlightedColor=new Color(r,g,b);
-        p.transform.GetChild(1).gameObject.GetComponent<Button>().colors = colors;
+        button.transform.GetChild(1).gameObject.GetComponent<Button>().colors = colors;
         // The resolved character, not "Random", is stored as the player.
         sm.PlayerName = name;
     }
@@ -627,10 +612,8 @@ public class HomeManager : MonoBehaviour
     /// </summary>
     public void StageChoosen(string givenName)
     {
-        var us = GameObject.Find("Canvas").GetComponent<HomeManager>();
         InItStages();
         Debug.Log("StageChoosen name : " + StageName);
-        var hmm = GameObject.Find("Canvas").GetComponent<HomeManager>();
 
         System.Random rnd = new System.Random();
         StageName = givenName;
@@ -667,10 +650,10 @@ public class HomeManager : MonoBehaviour
             defaultButton.transform.GetChild(0).gameObject.SetActive(false);
         }
 
-        var p = GameObject.Find("Stage" + givenName + "Button");
-        p.transform.GetChild(0).gameObject.SetActive(true);
+        var button = GameObject.Find("Stage" + givenName + "Button");
+        button.transform.GetChild(0).gameObject.SetActive(true);
         if(StageName=="Random")
-            p.transform.GetChild(0).gameObject.SetActive(true);
+            button.transform.GetChild(0).gameObject.SetActive(true);
     }
 
 
