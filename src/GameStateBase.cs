@@ -77,40 +77,40 @@ public class GameStateBase : StateMachineBehaviour
             pos++;
         }
 
-        hm.sm.Game.P1.Cards = p1Cards.ToList();
+        hm.sm.Game.P1.Cards = p1Cards;
 
-        List<Card> CPu1Cards =
+        List<Card> cpu1Cards =
             hm.sm.Game.Cards.Skip(NumberOfCards).Take(NumberOfCards).ToList();
         int pos1 = 1;
-        foreach (Card card in CPu1Cards)
+        foreach (Card card in cpu1Cards)
         {
             card.DisplayPosition = pos1;
             pos1++;
         }
 
-        hm.sm.Game.CPU1.Cards = CPu1Cards.ToList();
+        hm.sm.Game.CPU1.Cards = cpu1Cards;
 
-        List<Card> CPu2Cards =
+        List<Card> cpu2Cards =
             hm.sm.Game.Cards.Skip(NumberOfCards * 2).Take(NumberOfCards).ToList();
         int pos2 = 1;
-        foreach (Card card in CPu2Cards)
+        foreach (Card card in cpu2Cards)
         {
             card.DisplayPosition = pos2;
             pos2++;
         }
 
-        hm.sm.Game.CPU2.Cards = CPu2Cards.ToList();
+        hm.sm.Game.CPU2.Cards = cpu2Cards;
 
-        List<Card> CPu3Cards =
+        List<Card> cpu3Cards =
             hm.sm.Game.Cards.Skip(NumberOfCards * 3).Take(NumberOfCards).ToList();
         int pos3 = 1;
-        foreach (Card card in CPu3Cards)
+        foreach (Card card in cpu3Cards)
         {
             card.DisplayPosition = pos3;
             pos3++;
         }
 
-        hm.sm.Game.CPU3.Cards = CPu3Cards.ToList();
+        hm.sm.Game.CPU3.Cards = cpu3Cards;
         round.CurrentRow = 1;
 
         // The round is attached only after dealing. IsPlayFirstCard is set again here so the first
