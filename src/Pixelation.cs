@@ -8,7 +8,7 @@ public class Pixelation : MonoBehaviour {
         // Integer aspect: 1920x1080 rounds 1.78 to 2, so a 256 wide texture becomes 512. A tall
         // portrait screen would round to 0, so the aspect is at least 1.
         int aspect = Mathf.Max(1, Mathf.RoundToInt((float)Screen.width / Screen.height));
-        renderTexture.width = NearestSuperiorPowerOf2(Mathf.RoundToInt(renderTexture.width * aspect));
+        renderTexture.width = NearestSuperiorPowerOf2(renderTexture.width * aspect);
         Debug.Log("(Pixelation)(Start)renderTexture.width: " + renderTexture.width);
     }
 
