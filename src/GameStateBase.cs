@@ -1636,9 +1636,9 @@ public class GameStateBase : StateMachineBehaviour
             }
         }
 
-        Transform p1HCharacterSelected = hm.p1CharacterSlot.gameObject.transform.GetChild(0).Find(PlayerName);
-        p1HCharacterSelected.gameObject.SetActive(true);
-        p1HCharacterSelected.gameObject.GetComponent<Animator>().SetInteger("State", 0);
+        Transform p1CharacterSelected = hm.p1CharacterSlot.gameObject.transform.GetChild(0).Find(PlayerName);
+        p1CharacterSelected.gameObject.SetActive(true);
+        p1CharacterSelected.gameObject.GetComponent<Animator>().SetInteger("State", 0);
 
         Transform cpu1Selected = hm.cpu1Slot.gameObject.transform.GetChild(0).Find(CPU1);
         cpu1Selected.gameObject.SetActive(true);
