@@ -1683,7 +1683,7 @@ public class GameStateBase : StateMachineBehaviour
         if (hm.sm.Game.Round.IsTurnWinnerDetected)
         {
             ClearBoard();
-            CardsMarked = new List<Card>();
+            hm.sm.CardsMarked = new List<Card>();
         }
     }
 

@@ -244,6 +244,17 @@ public class JobTests
         Assert.Equal(12, t.Sm.Game.P1.Cards.Count);
         Assert.DoesNotContain(t.Sm.Game.P1.Cards, c => c.Name == "diamond 3");
         Assert.Equal("empty card", t.Sprite("Row1Card1"));
+
+        // The marks a refused Go leaves are dropped once a CPU takes the trick.
+        t.Wait(5);
+        t.Enter("MarkAsSelectedClickHandler Row1Card2", "MarkAsSelectedClickHandler Row1Card3", "GoClickHandler",
+            "PassClickHandler");
+        foreach (var slot in new[] { 9, 10, 11, 12, 13 })
+            t.Enter("MarkAsSelectedClickHandler Row1Card" + slot);
+        t.Do("GoClickHandler");
+        Assert.Equal(new[] { "diamond J", "diamond Q", "diamond K", "diamond A", "diamond 2" }, t.Shown("B1"));
+        t.Wait(5);
+        Assert.Same(t.Sm.Game.P1, t.Sm.Game.Round.TurnWinner);
     }
 
     [Fact]
