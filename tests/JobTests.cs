@@ -247,10 +247,9 @@ public class JobTests
 
         // The marks a refused Go leaves are dropped once a CPU takes the trick.
         t.Wait(5);
-        t.Enter("MarkAsSelectedClickHandler Row1Card2", "MarkAsSelectedClickHandler Row1Card3", "GoClickHandler",
-            "PassClickHandler");
-        foreach (var slot in new[] { 9, 10, 11, 12, 13 })
-            t.Enter("MarkAsSelectedClickHandler Row1Card" + slot);
+        t.Mark(2, 3);
+        t.Enter("GoClickHandler", "PassClickHandler");
+        t.Mark(9, 10, 11, 12, 13);
         t.Do("GoClickHandler");
         Assert.Equal(new[] { "diamond J", "diamond Q", "diamond K", "diamond A", "diamond 2" }, t.Shown("B1"));
         t.Wait(5);

@@ -7,37 +7,31 @@ using Xunit;
 /// <summary>The rules a round rests on: Go's checks, turns, tricks, game over, scores and the deal.</summary>
 public class RulesTests
 {
-    static void Mark(Table t, params int[] slots)
-    {
-        foreach (var slot in slots)
-            t.Do("MarkAsSelectedClickHandler Row1Card" + slot);
-    }
-
     [Fact]
     public void Go_refuses_out_of_turn_empty_oversized_and_opening_plays_without_diamond_3()
     {
         using var t = new Table(codingMode: true);
         t.Do("GoClickHandler");
         Assert.Equal("No Card is Selected to Go.", t.PopUp);
-        Mark(t, 1, 2, 3, 4, 5, 6);
+        t.Mark(1, 2, 3, 4, 5, 6);
         t.Do("GoClickHandler");
         Assert.Equal("Please Play upto 5 cards", t.PopUp);
 
         t.Do("DownClickHandler");
         t.Home.IsCodingMode = false;
-        Mark(t, 2);
+        t.Mark(2);
         t.Do("GoClickHandler");
         Assert.Equal("First card should have 'Diamond 3'", t.PopUp);
 
         t.Do("DownClickHandler");
-        Mark(t, 1);
+        t.Mark(1);
         t.Do("GoClickHandler");
         t.Wait(Host.FrameStep);
         t.Do("GoClickHandler");
         Assert.Equal("Wait for your turn", t.PopUp);
 
         t.Wait(5);
-        Mark(t, 2, 3);
+        t.Mark(2, 3);
         t.Do("GoClickHandler");
         Assert.Equal("Select only 1 card to play.", t.PopUp);
         Assert.Equal(12, t.Sm.Game.P1.Cards.Count);
@@ -47,20 +41,20 @@ public class RulesTests
     public void Go_refusals_of_marked_cards_leave_them_in_the_hand()
     {
         using var t = new Table(codingMode: true);
-        Mark(t, 1, 2, 3);
+        t.Mark(1, 2, 3);
         t.Do("GoClickHandler");
         Assert.Equal("Please Play 1, 2 or 5 cards.", t.PopUp);
         t.Do("DownClickHandler");
-        Mark(t, 1, 2);
+        t.Mark(1, 2);
         t.Do("GoClickHandler");
         Assert.Equal("Play same value double cards.", t.PopUp);
         Assert.Equal(13, t.Sm.Game.P1.Cards.Count);
 
         // After diamond 3 the board holds spades 4, above diamond 4.
         t.Do("DownClickHandler");
-        Mark(t, 1);
+        t.Mark(1);
         t.Enter("GoClickHandler");
-        Mark(t, 2);
+        t.Mark(2);
         t.Do("GoClickHandler");
         Assert.Equal("Play a higher 1 card.", t.PopUp);
         Assert.Contains(t.Sm.Game.P1.Cards, c => c.Name == "diamond 4");
@@ -74,10 +68,10 @@ public class RulesTests
         game.CPU2.Cards = Table.Cards("heart 6", "club 8");
         game.CPU3.Cards = Table.Cards("heart 10", "club J");
         pairs.Sm.ShowRow1();
-        Mark(pairs, 1, 2);
+        pairs.Mark(1, 2);
         pairs.Enter("GoClickHandler");
         Assert.Equal(new[] { "heart 5", "spades 5" }, pairs.Shown("B2"));
-        Mark(pairs, 3, 4);
+        pairs.Mark(3, 4);
         pairs.Do("GoClickHandler");
         Assert.Equal("Play higher double cards.", pairs.PopUp);
         Assert.Equal(new[] { "diamond 4", "club 4", "heart 9" }, game.P1.Cards.Select(c => c.Name));
@@ -93,9 +87,9 @@ public class RulesTests
         game.CPU2.Cards = Table.Cards("club 4", "heart 6", "club 9", "diamond J");
         game.CPU3.Cards = Table.Cards("spades 4", "diamond 6", "heart 9", "heart J");
         t.Sm.ShowRow1();
-        Mark(t, 1, 2);
+        t.Mark(1, 2);
         t.Enter("GoClickHandler");
-        Mark(t, 5, 6);
+        t.Mark(5, 6);
         t.Enter("GoClickHandler");
         return t;
     }
@@ -104,22 +98,22 @@ public class RulesTests
     public void The_trick_winner_leads_freely_until_the_lead_is_accepted_then_is_held_to_it()
     {
         using var pairs = TwoTricksWon();
-        Mark(pairs, 3, 4);
+        pairs.Mark(3, 4);
         pairs.Enter("GoClickHandler");
         Assert.Equal(new[] { "diamond 7" }, pairs.Sm.Game.P1.Cards.Select(c => c.Name));
-        Mark(pairs, 7);
+        pairs.Mark(7);
         pairs.Enter("GoClickHandler");
         Assert.Equal("fat billy", pairs.Sm.winner);
 
         using var t = TwoTricksWon();
-        Mark(t, 3, 4, 7);
+        t.Mark(3, 4, 7);
         t.Do("GoClickHandler");
         Assert.Equal("Please play 1 or 2 or 5 cards.", t.PopUp);
         t.Do("DownClickHandler");
-        Mark(t, 7);
+        t.Mark(7);
         t.Enter("GoClickHandler");
         Assert.Equal(new[] { "heart 9" }, t.Shown("B4"));
-        Mark(t, 3);
+        t.Mark(3);
         t.Do("GoClickHandler");
         Assert.Equal("Play a higher 1 card.", t.PopUp);
         Assert.Contains(t.Sm.Game.P1.Cards, c => c.Name == "diamond 5");

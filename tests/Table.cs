@@ -41,6 +41,13 @@ public sealed class Table : IDisposable
     /// <summary>Carries out a line without letting the game run on.</summary>
     public void Do(string line) => Host.Do(line);
 
+    /// <summary>Marks row 1's slots by number, without letting the game run on.</summary>
+    public void Mark(params int[] slots)
+    {
+        foreach (var slot in slots)
+            Do("MarkAsSelectedClickHandler Row1Card" + slot);
+    }
+
     public void Wait(float seconds) => PlayerLoop.Run(seconds, Host.FrameStep);
 
     /// <summary>An object by path from a root name, such as "CPU1Slot/Portraits/hansip".</summary>
